@@ -5,15 +5,14 @@ using Resto.Front.Api;
 namespace Example
 {
 	/// <summary>
-	/// Does the terminal's part: sets the plug-in context, loads the plug-in and unloads it on Enter.
-	/// Arguments: terminal name, restaurant name, department code.
+	/// Does the terminal's part. Arguments: terminal name, restaurant name, department code.
 	/// </summary>
 	public static class Program
 	{
 		public static void Main(string[] args)
 		{
 			PluginContext.Log = new ConsoleLog();
-			PluginContext.Operations = new Host(args[0], args[1], args[2]);
+			PluginContext.Operations = new Host(args);
 
 			var plugin = new EntryPoint();
 			Console.ReadLine();
@@ -45,14 +44,11 @@ namespace Example
 
 		private sealed class Host : IOperationService, ITerminal, IRestaurant
 		{
-			private readonly string _terminalName;
-			private readonly string _restaurantName;
+			private readonly string[] _args;
 
-			public Host(string terminalName, string restaurantName, string departmentCode)
+			public Host(string[] args)
 			{
-				_terminalName = terminalName;
-				_restaurantName = restaurantName;
-				DepartmentCode = departmentCode;
+				_args = args;
 			}
 
 			public ITerminal GetHostTerminal()
@@ -67,11 +63,11 @@ namespace Example
 
 			public Guid Id { get; } = Guid.NewGuid();
 
-			string ITerminal.Name => _terminalName;
+			string ITerminal.Name => _args[0];
 
-			string IRestaurant.Name => _restaurantName;
+			string IRestaurant.Name => _args[1];
 
-			public string DepartmentCode { get; }
+			public string DepartmentCode => _args[2];
 		}
 	}
 }

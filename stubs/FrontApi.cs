@@ -53,9 +53,6 @@ namespace Resto.Front.Api.Attributes
 	{
 		public PluginLicenseModuleIdAttribute(int moduleId)
 		{
-			ModuleId = moduleId;
 		}
-
-		public int ModuleId { get; }
 	}
 }

@@ -42,14 +42,9 @@ namespace Serilog
 				if (logEvent.Level >= _options.MinimumEventLevel && logEvent.Exception != null)
 					SentrySdk.CaptureException(logEvent.Exception);
 				else if (logEvent.Level >= _options.MinimumEventLevel)
-					SentrySdk.CaptureMessage(logEvent.RenderMessage(), ToSentryLevel(logEvent.Level));
+					SentrySdk.CaptureMessage(logEvent.RenderMessage(), (SentryLevel)Math.Max(0, (int)logEvent.Level - 1));
 				else if (logEvent.Level >= _options.MinimumBreadcrumbLevel)
 					SentrySdk.AddBreadcrumb(logEvent.RenderMessage());
-			}
-
-			private static SentryLevel ToSentryLevel(LogEventLevel level)
-			{
-				return level <= LogEventLevel.Debug ? SentryLevel.Debug : (SentryLevel)(level - 1);
 			}
 
 			public void Dispose()
