@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
-using Plugin;
 using Plugin.Extensions;
 using Resto.Front.Api;
 using Serilog;
